@@ -12,7 +12,6 @@ using No1Lib.Sys;namespace WelraTix
         [STAThread]
         static void Main()
         {
-            MessageBox.Show("Bạn đang chạy chương trình, bạn chỉ có thể mở được 1 cửa sổ chương trình tại một thời điểm. Lựa chọn 'Yes' để đóng chương trình cũ, 'No' để thoát");
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             // Route UI-thread exceptions to Application_ThreadException instead of ending the
@@ -56,6 +55,8 @@ using No1Lib.Sys;namespace WelraTix
                             if (p.MainWindowTitle.Length > 0 && processPath == path)
                                 p.Kill();
                         }
+                        // This copy never took the mutex, so it has none to release.
+                        mutex = null;
                     }
                 }
                 Loader obj = new Loader();

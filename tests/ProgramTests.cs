@@ -41,9 +41,9 @@ namespace WelraTix.Tests
         }
 
         [Fact]
-        public void StartShowsNoticeThenMainWindow()
+        public void StartShowsMainWindow()
         {
-            Assert.Equal(new[] { "MessageBoxForm:", "Form:WelraTix" }, RunMain());
+            Assert.Equal(new[] { "Form:WelraTix" }, RunMain());
         }
 
         // Another copy holds the named mutex and the test host has no Data\app.dat, so single-copy
@@ -60,7 +60,7 @@ namespace WelraTix.Tests
             catch (AbandonedMutexException)
             {
             }
-            Assert.Equal(new[] { "MessageBoxForm:", "MessageBoxForm:Thông tin11111111111" }, RunMain());
+            Assert.Equal(new[] { "MessageBoxForm:Thông tin11111111111" }, RunMain());
             other.ReleaseMutex();
         }
     }
