@@ -2,9 +2,12 @@ using System;
 using System.Threading;
 using System.Windows.Forms;
 using System.Security.Cryptography;
-using System.Text;using System.Threading.Tasks;
+using System.Text;
+using System.Threading.Tasks;
 using System.Diagnostics;
-using No1Lib.Sys;namespace WelraTix
+using No1Lib.Sys;
+
+namespace WelraTix
 {
     static class Program
     {
