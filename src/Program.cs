@@ -36,10 +36,10 @@ namespace WelraTix
                     byte[] encodedBytes = new UTF8Encoding().GetBytes(Application.ExecutablePath);
                     var md5 = CryptoConfig.CreateFromName("MD5") as HashAlgorithm;
                     byte[] hashBytes = md5.ComputeHash(encodedBytes);
-                    string guid = BitConverter.ToString(hashBytes).Replace("-", String.Empty).ToLower();
+                    string mutexName = BitConverter.ToString(hashBytes).Replace("-", String.Empty).ToLower();
                     // The mutex name is the MD5 of the executable path as 32 lowercase hex digits,
                     // so only copies started from the same path block each other.
-                    mutex = new Mutex(true, guid);
+                    mutex = new Mutex(true, mutexName);
                     // A zero timeout tests ownership without waiting. False means another process
                     // already holds the named mutex.
                     if (!mutex.WaitOne(TimeSpan.Zero, true))
@@ -62,14 +62,14 @@ namespace WelraTix
                         mutex = null;
                     }
                 }
-                Loader obj = new Loader();
-                obj.Run(f);
+                Loader loader = new Loader();
+                loader.Run(f);
                 // The mutex is released only after the shared library returns.
                 if (mutex != null) mutex.ReleaseMutex();
             }
-            catch (Exception op)
+            catch (Exception ex)
             {
-                MessageBox.Show(op.Message);
+                MessageBox.Show(ex.Message);
             }
         }
         private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
@@ -115,9 +115,9 @@ namespace WelraTix
         */
         public static string GetString(string iniFile, string category, string key, string defaultValue)
         {
-            string stringBuilder = new string(' ', 1024);
-            IniFile.GetPrivateProfileString(category, key, defaultValue, stringBuilder, 1024, iniFile);
-            string temp = stringBuilder;
+            string buffer = new string(' ', 1024);
+            IniFile.GetPrivateProfileString(category, key, defaultValue, buffer, 1024, iniFile);
+            string temp = buffer;
             // Keep only the text before the first null the native call wrote. Values longer than
             // the 1024-character buffer come back truncated.
             return temp.Split('\0')[0];
@@ -127,9 +127,9 @@ namespace WelraTix
         */
         public static System.Collections.Generic.List<string> GetKeys(string iniFile, string category)
         {
-            string stringBuilder = new string(' ', 32768);
-            IniFile.GetPrivateProfileString(category, null, null, stringBuilder, 32768, iniFile);
-            System.Collections.Generic.List<string> result = new System.Collections.Generic.List<string>(stringBuilder.Split('\0'));
+            string buffer = new string(' ', 32768);
+            IniFile.GetPrivateProfileString(category, null, null, buffer, 32768, iniFile);
+            System.Collections.Generic.List<string> result = new System.Collections.Generic.List<string>(buffer.Split('\0'));
             // The native call writes names separated by nulls and ends the list with an extra
             // null. For "a\0b\0\0" followed by the space padding, Split gives "a", "b", "", and
             // the padding, so the last two entries are dropped.
@@ -145,9 +145,9 @@ namespace WelraTix
         public static System.Collections.Generic.List<string> GetCategories(string iniFile)
         {
             System.Collections.Generic.List<string> result;
-            string stringBuilder = new string(' ', 65536);
-            IniFile.GetPrivateProfileString(null, null, null, stringBuilder, 65536, iniFile);
-            result = new System.Collections.Generic.List<string>(stringBuilder.Split('\0'));
+            string buffer = new string(' ', 65536);
+            IniFile.GetPrivateProfileString(null, null, null, buffer, 65536, iniFile);
+            result = new System.Collections.Generic.List<string>(buffer.Split('\0'));
             // Same trimming as GetKeys: drop the empty entry and the trailing padding.
             result.RemoveRange(result.Count - 2, 2);
             return result;
