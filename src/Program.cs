@@ -98,10 +98,8 @@ namespace WelraTix
         */
         public static string GetString(string iniFile, string category, string key)
         {
-            string result = "";
             // With an empty default, a missing key yields "".
-            string defaultValue = result;
-            return GetString(iniFile, category, key, defaultValue);
+            return GetString(iniFile, category, key, "");
         }
         /* Write string
         Write the string to the key in the ini file indicated, creating new entries as necessary allowing creation of new sections and keys. If the target section or key already have a value assigned, overwrite that value.
@@ -117,10 +115,9 @@ namespace WelraTix
         {
             string buffer = new string(' ', 1024);
             IniFile.GetPrivateProfileString(category, key, defaultValue, buffer, 1024, iniFile);
-            string temp = buffer;
             // Keep only the text before the first null the native call wrote. Values longer than
             // the 1024-character buffer come back truncated.
-            return temp.Split('\0')[0];
+            return buffer.Split('\0')[0];
         }
         /* Get Keys:
         Return a List containing all the keys within the specified ini file section (a section is called a category, but function calls use the API reference of a section).
